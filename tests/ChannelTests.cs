@@ -8,6 +8,7 @@ using System.Web;
 using Dorvatix.Mobile.Core.Extensions;
 using Dorvatix.Mobile.MobileChannel.Channels;
 using Dorvatix.Mobile.MobileChannel.Util;
+using EPiServer.Events.Clients;
 using EPiServer.PlugIn;
 using EPiServer.Web;
 using Xunit;
@@ -78,6 +79,8 @@ namespace Dorvatix.Mobile.MobileChannel.Tests
         [Fact]
         public void SavedSettingsResetTheCachedInstance()
         {
+            var broadcasts = 0;
+            Event.Get(new Guid("041e847d-e44f-475b-96a2-4310fc75a49d")).Raised += (sender, e) => broadcasts++;
             SaveLifetime(5);
             var settings = ModuleSettings.Instance;
             Assert.Equal(5, settings.PreferredContentCookieExpiration);
@@ -85,6 +88,11 @@ namespace Dorvatix.Mobile.MobileChannel.Tests
 
             SaveLifetime(9);
             Assert.Equal(9, ModuleSettings.Instance.PreferredContentCookieExpiration);
+
+            // Each reset builds a new instance; one change is still broadcast once.
+            broadcasts = 0;
+            SaveLifetime(9);
+            Assert.Equal(1, broadcasts);
         }
 
         [Theory]

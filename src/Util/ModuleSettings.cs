@@ -15,6 +15,7 @@ namespace Dorvatix.Mobile.MobileChannel.Util
     public class ModuleSettings
     {
         private static ModuleSettings _instance;
+        private static readonly object _lock = new object();
 
         /// <summary>
         /// Raiser and listener both find the same event through Event.Get with this id.
@@ -30,12 +31,14 @@ namespace Dorvatix.Mobile.MobileChannel.Util
         public ModuleSettings()
         {
             // Listen for general changes in plugin settings. Raise event to notify all clients
+            PlugInSettings.SettingsChanged -= PlugInSettings_SettingsChanged;
             PlugInSettings.SettingsChanged += PlugInSettings_SettingsChanged;
 
             // Listen for notifications that plugin settings have updated, so we can reset our cached instance as well
             var broadcastSettingsChangedEvent = Event.Get(BroadcastSettingsChangedEventId);
-            // The constructor subscribes, so every instance that Instance creates hooks the reset
-            // handler.
+            // Each instance that Instance creates subscribes again, so the static handlers are
+            // removed first and each stays hooked once.
+            broadcastSettingsChangedEvent.Raised -= BroadcastSettingsChangedEvent_Raised;
             broadcastSettingsChangedEvent.Raised += BroadcastSettingsChangedEvent_Raised;
         }
 
@@ -45,10 +48,13 @@ namespace Dorvatix.Mobile.MobileChannel.Util
             broadcastSettingsChangedEvent.Raise(BroadcastSettingsChangedEventId, null);
         }
 
-        private void BroadcastSettingsChangedEvent_Raised(object sender, EventNotificationEventArgs e)
+        private static void BroadcastSettingsChangedEvent_Raised(object sender, EventNotificationEventArgs e)
         {
             // Reset cached instance
-            _instance = null;
+            lock (_lock)
+            {
+                _instance = null;
+            }
         }
 
         /// <summary>
@@ -58,14 +64,17 @@ namespace Dorvatix.Mobile.MobileChannel.Util
         {
             get
             {
-                if (_instance == null)
+                lock (_lock)
                 {
-                    // A null cache, at start or after a broadcast reset, builds a fresh object and
-                    // fills its properties from stored settings.
-                    _instance = new ModuleSettings();
-                    PlugInSettings.AutoPopulate(_instance);
+                    if (_instance == null)
+                    {
+                        // A null cache, at start or after a broadcast reset, builds a fresh object and
+                        // fills its properties from stored settings.
+                        _instance = new ModuleSettings();
+                        PlugInSettings.AutoPopulate(_instance);
+                    }
+                    return _instance;
                 }
-                return _instance;
             }
         }
     }
