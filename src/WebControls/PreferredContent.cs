@@ -59,7 +59,7 @@ namespace Dorvatix.Mobile.MobileChannel.WebControls
                     text = string.IsNullOrEmpty(DesktopText) ? "Show full version" : DesktopText;
                     url = GetDesktopUrl(Path);
                 }
-                else if (ckPct != null && ckPct.Value == "Desktop" || request.QueryString.Get("pct") == "Desktop")
+                else if (ckPct != null && ckPct.Value == "Desktop" || request.QueryString.Get(ConstantHelper.PreferredContentType) == "Desktop")
                 {
                     text = string.IsNullOrEmpty(MobileText) ? "Show mobile version" : MobileText;
                     url = GetMobileUrl(Path);
