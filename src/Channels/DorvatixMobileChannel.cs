@@ -46,24 +46,22 @@ namespace Dorvatix.Mobile.MobileChannel.Channels
                     switch (qpct)
                     {
                         case "Mobile":
-                            var removeCookie = new HttpCookie(ConstantHelper.PreferredContentCookieName)
+                            var mobileCookie = new HttpCookie(ConstantHelper.PreferredContentCookieName)
                                                    {
                                                        Secure = false, Value = "Mobile", Domain = context.Request.Url.Host, Expires = cookieExpirationDays !=0? System.DateTime.Now.AddDays(cookieExpirationDays) :System.DateTime.MinValue
                                                    };
-                            ckpct = removeCookie;
                             // Removing before adding leaves the response with a single cookie of
                             // this name.
                             context.Response.Cookies.Remove(ConstantHelper.PreferredContentCookieName);
-                            context.Response.Cookies.Add(ckpct);
+                            context.Response.Cookies.Add(mobileCookie);
                             return true;
                         case "Desktop":
-                            var addCookie = new HttpCookie(ConstantHelper.PreferredContentCookieName)
+                            var desktopCookie = new HttpCookie(ConstantHelper.PreferredContentCookieName)
                                                 {
                                                     Secure = false, Value = "Desktop", Domain = context.Request.Url.Host,Expires = cookieExpirationDays !=0? System.DateTime.Now.AddDays(cookieExpirationDays): System.DateTime.MinValue
                                                 };
-                            ckpct = addCookie;
                             context.Response.Cookies.Remove(ConstantHelper.PreferredContentCookieName);
-                            context.Response.Cookies.Add(ckpct);
+                            context.Response.Cookies.Add(desktopCookie);
                             // Stores Desktop and reports the channel inactive, so the full site
                             // renders on this mobile request.
                             return false;
