@@ -87,14 +87,14 @@ namespace Dorvatix.Mobile.MobileChannel.WebControls
             }
 
             // InnerText encodes the link text, so it is shown as plain text rather than markup.
-            var htmlGenericControl = new HtmlGenericControl("a");
-            htmlGenericControl.Attributes.Add("href", url);
+            var link = new HtmlGenericControl("a");
+            link.Attributes.Add("href", url);
 
             if (!string.IsNullOrEmpty(CssClass))
-                htmlGenericControl.Attributes.Add("class", CssClass);
+                link.Attributes.Add("class", CssClass);
 
-            htmlGenericControl.InnerText = text;
-            Controls.Add(htmlGenericControl);
+            link.InnerText = text;
+            Controls.Add(link);
         }
 
         private string GetMobileUrl(string url)
